@@ -56,6 +56,7 @@ public class CamPageUI : WindowRoot
         isStart = false;
         // Sound is turned back on at each open, so the sound toggle always starts in the on state.
         isSource = true;
+        isOpenCamera = true;
         audioSvc.OpenSource();
     }
 
@@ -222,7 +223,6 @@ public class CamPageUI : WindowRoot
 
     void OnClickCameraBtn()  //点击摄像机按钮
     {
-        // The camera state is kept across openings because InitWnd does not reset it.
         isOpenCamera = !isOpenCamera;
         if (isOpenCamera)
         {

@@ -16,6 +16,7 @@ public class PromptPage : WindowRoot
     public GameObject loadProcessPage;
     public GameObject isHaveNet;
     public Text processTxt;
+    public string modelUrl = "http://files.example/app/icons/upload/logo/model";
 
     private string promptStr01 = "首次体验AR功能，请先下载资源，资源大小为137M，请确保设备已接入wifi。取消下载将无法体验到AR效果。";
     private string promptStr02 = "当前网络不可用，请接入无线网络或使用移动网络开始下载！";
@@ -28,6 +29,7 @@ public class PromptPage : WindowRoot
         SetActive(oncePage, false);
         SetActive(loadProcessPage, false);
         SetActive(isHaveNet, false);
+        oncePage.transform.Find("content").GetComponent<Text>().text = promptStr01;
         StartCoroutine(InstantiateObj());
     }
 
@@ -98,7 +100,7 @@ public class PromptPage : WindowRoot
     IEnumerator DownLoadGoFromServer()
     {
         //创建地址
-        string ABUrl = "http://files.example/app/icons/upload/logo/model";
+        string ABUrl = modelUrl;
         //连接服务器 -- 取
         WWW www = new WWW(ABUrl);
         //等待下载完了

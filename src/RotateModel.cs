@@ -27,9 +27,11 @@ public class RotateModel : MonoBehaviour {
         Camera.main.transform.position = Vector3.zero;
         Camera.main.transform.rotation = Quaternion.Euler (0, 0, 0);
         modelBtn = transform.Find ("Canvas/btn").GetComponent<Button> ();
+        modelBtn.onClick.RemoveListener (OnClickModelBtn);
         modelBtn.onClick.AddListener (OnClickModelBtn);
         bg = transform.Find ("Canvas/Image/bg").gameObject;
         bg.SetActive (false);
+        isShow = false;
     }
 
     private void OnClickModelBtn () {

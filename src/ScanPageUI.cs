@@ -35,6 +35,14 @@ public class ScanPageUI : WindowRoot
         isStartTime = true;
         SetActive(scanAgainBtn.transform.parent.gameObject, false);
         times = 0;
+        foreach (var item in GameRoot.Instance.list)
+        {
+            item.IsScan = false;
+        }
+        for (int i = 0; i < ani.transform.childCount; i++)
+        {
+            SetActive(ani.transform.GetChild(i), true);
+        }
     }
     void OnClickCloseBtn()
     {
