@@ -18,7 +18,7 @@ public static class Host
         Console.WriteLine(Usage);
         string line;
         while ((line = Console.ReadLine()) != null)
-            Run(line);
+            EngineLoop.Guard(() => Run(line));
     }
 
     /// <summary>Loads scene 0 and runs frames until scene 1 is loaded, printing the loading text.</summary>

@@ -15,7 +15,7 @@ public class StartTests
         Console.SetOut(output);
         try
         {
-            Start();
+            Start(downloaded: false);
         }
         finally
         {
@@ -27,7 +27,7 @@ public class StartTests
         Assert.Equal(shown.OrderBy(p => p), shown);
         Assert.Equal(100, shown.Last());
         Assert.Equal("Game Start...", lines[shown.Length]);
-        Assert.True(Shown("Canvas/menuPage"));
+        Assert.True(Shown("Canvas/menuPage") && Shown("Canvas/promptPage"));
         Assert.False(Shown("Canvas/camPage") || Shown("Canvas/scanPage") || Shown("Canvas/moviePage"));
         Assert.False(GameRoot.Instance.VB.enabled);
     }
