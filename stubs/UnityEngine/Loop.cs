@@ -105,7 +105,7 @@ namespace UnityEngine
                 if (time >= i.at - 1e-9)
                 {
                     invokes.Remove(i);
-                    Call(i.owner, i.owner.GetType(), i.method);
+                    Send(i.owner, i.method);
                 }
             if (nextScene >= 0)
             {
@@ -161,6 +161,7 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Calls the parameterless method of that name on the class or its bases, public or not.</summary>
         static void Send(Component c, string message)
         {
             Type type = c.GetType();
@@ -171,19 +172,6 @@ namespace UnityEngine
                 messages[(type, message)] = method;
             }
             if (method != null) Guard(() => method.Invoke(c, null));
-        }
-
-        static void Call(MonoBehaviour owner, Type type, string method)
-        {
-            for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                if (m != null)
-                {
-                    Guard(() => m.Invoke(owner, null));
-                    return;
-                }
-            }
         }
 
         /// <summary>Prints an exception as Unity's console would and goes on.</summary>
