@@ -167,10 +167,11 @@ public class GameRoot : MonoBehaviour {
                     _go.name = _go.name.Replace ("(Clone)", string.Empty);
                     camPage.GetComponent<CamPageUI> ().AllGoList.Add (_go);
                     _go.transform.position = new Vector3 (0f, 0f, 0f);
-                } catch (System.Exception) {
-
+                } catch (System.Exception e) {
+                    Debug.Log ("加载失败: " + e.Message);
                 }
             }
+            uwr.Dispose ();
         }
     }
     #endregion
@@ -198,6 +199,7 @@ public class GameRoot : MonoBehaviour {
                 camPage.GetComponent<CamPageUI> ().AllGoList.Add (_go);
                 _go.transform.position = new Vector3 (0f, 0f, 0f);
             }
+            uwr.Dispose ();
         }
     }
 }

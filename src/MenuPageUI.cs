@@ -291,6 +291,11 @@ public class MenuPageUI : WindowRoot
         else //如果是隐藏  直接设置动画的位置
         {
             showAndHideBtn.transform.Find("Text").GetComponent<Text>().text = "全部显示";
+            for (int i = 0; i < aniList.Count; i++)
+            {
+                PlayAni(false, aniList[i]);
+            }
+            currentClickAni = null;
             ShowOrHideAnimalBtnList(false);
             ShowOrHidePlantBtnList(false);
             ShowOrHideProcessBtn(false);

@@ -112,7 +112,7 @@ public class PromptPage : WindowRoot
         //存
         try
         {
-            if (www.isDone)
+            if (www.isDone && string.IsNullOrEmpty(www.error))
             {
                 //下载好的东西读取成字节数组
                 byte[] bytes = www.bytes;
@@ -126,21 +126,27 @@ public class PromptPage : WindowRoot
                 }
                 else
                 {
-                    stream = file.OpenWrite();
+                    stream = file.Open(FileMode.Truncate);
                 }
                 //从头到尾写
-                stream.Write(bytes, 0, byteSize);
-                stream.Close();
-                stream.Dispose();
+                try
+                {
+                    stream.Write(bytes, 0, byteSize);
+                }
+                finally
+                {
+                    stream.Close();
+                    stream.Dispose();
+                }
 
                 processTxt.text = "100%";
-                StartCoroutine(InstantiateObj());
             }
         }
 
         catch (Exception)
         {
         }
+        StartCoroutine(InstantiateObj());
 
     }
 

@@ -64,7 +64,7 @@ public class ResSvc : MonoBehaviour {
 
         XmlNodeList nodeList = doc.SelectSingleNode ("doc").ChildNodes;
         // Unknown children are ignored. A repeated name, image or text keeps the last value.
-        foreach (XmlElement item in nodeList) {
+        foreach (XmlNode item in nodeList) {
             if (item.Name == "name") {
                 xmlArgs.name = item.InnerText;
             }

@@ -88,7 +88,7 @@ public class RotateModel : MonoBehaviour {
     }
 
     private IEnumerator IIMonitorMouseTwoFinger () {
-        while (true) {
+        if (Input.touchCount > 1) {
             //判断单点触控和双点触控  
             Touch first_oldTouch = Input.GetTouch (0);//获取第一个点的位置  
             Touch second_oldTouch = Input.GetTouch (1);//获取第2个点的位置  
@@ -97,6 +97,9 @@ public class RotateModel : MonoBehaviour {
             // A non-WaitForSeconds yield resumes on the next frame, so the two samples are one
             // frame apart.
             yield return 0.1f;
+            if (Input.touchCount < 2) {
+                yield break;
+            }
 
             Touch first_newTouch = Input.GetTouch (0);
             Touch second_newTouch = Input.GetTouch (1);

@@ -94,6 +94,7 @@ public class ScanPageUI : WindowRoot
     public void ScanSuccess()
     {
         promptTxt.text = "扫描成功！";
+        isStartTime = false;
         scan.sprite = resSvc.LoadImgeForUrl("ResUI/扫描成功");
         ani.Stop();
         for (int i = 0; i < ani.transform.childCount; i++)

@@ -52,6 +52,7 @@ public class TextTyper : MonoBehaviour
     public void Play()
     {
         isPlay = true;
+        text.text = string.Empty;
         index = 0;
         tmpTime = 0;
     }

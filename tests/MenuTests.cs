@@ -40,6 +40,11 @@ public class MenuTests
         Assert.Equal("全部显示", Text(Menu + "showAndHideBtn/Text"));
         Assert.False(Shown(Menu + "iris"));
         Assert.Equal("plant", Sprite(Menu + "plantBtn"));
+
+        Do("click " + Menu + "point01", "click " + Menu + "showAndHideBtn", "click " + Menu + "showAndHideBtn");
+        Assert.All(Enumerable.Range(1, 5), i => Assert.Equal("Closepoint0" + i + "Ani", Played(Menu + "point0" + i)));
+        Do("click " + Menu + "point01");
+        Assert.Equal("Openpoint01Ani", Played(Menu + "point01"));
     }
 
     [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -98,7 +100,15 @@ public class PageTests
 
         Do("pinch 20", "pinch 20");
         Assert.Equal(1.02f, Go("iris").transform.localScale.x, 4);
-        Do("tap", "pinch -20", "pinch -20", "pinch -20");
+        Do("pinch 20");
+        Assert.Equal(1.04f, Go("iris").transform.localScale.x, 4);
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        Do("tap");
+        Console.SetOut(console);
+        Assert.DoesNotContain("Exception", output.ToString());
+        Do("pinch -20", "pinch -20", "pinch -20", "pinch -20");
         Assert.True(Go("iris").transform.localScale.x < 1.0f);
     }
 

@@ -24,7 +24,9 @@ public class ScanTests
 
         Do("click Canvas/camPage/closeBtn", "click Canvas/menuPage/scanBtn");
         Assert.True(Shown(Scan + "scanAni/line") && Shown(Scan + "scanAni/frame"));
-        Do("see waterdemo", "wait 1");
+        Do("wait 19.5", "see waterdemo", "wait 0.6");
+        Assert.False(Shown(Scan + "nothingPanel"));
+        Do("wait 0.4");
         Assert.True(Shown("Canvas/moviePage"));
         Assert.Equal("waterdemo", Audio.clip.name);
     }

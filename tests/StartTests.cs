@@ -80,5 +80,6 @@ public class StartTests
         Assert.True(Shown("Canvas/promptPage/oncePage"));
         Assert.False(Shown("Canvas/promptPage/loadProcessPage"));
         Assert.Empty(GameRoot.Instance.camPage.GetComponent<CamPageUI>().AllGoList);
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "model")));
     }
 }

@@ -179,9 +179,10 @@ namespace UnityEngine
                     data = all.ToArray();
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 data = null;
+                error = e.Message;
             }
             finally
             {
@@ -190,6 +191,8 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return done; } }
+        /// <summary>Null when the download succeeded, else what went wrong.</summary>
+        public string error { get; private set; }
         public float progress { get { return length > 0 ? (float)received / length : done ? 1f : 0f; } }
         public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
     }

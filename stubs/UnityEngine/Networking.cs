@@ -23,6 +23,11 @@ namespace UnityEngine.Networking
             downloadHandler = new DownloadHandlerAssetBundle { assetBundle = bundle };
             return new AsyncOperation { progress = 1f, isDone = true };
         }
+
+        public void Dispose()
+        {
+            downloadHandler = null;
+        }
     }
 
     public class DownloadHandler { }
