@@ -24,11 +24,11 @@ public class Constan {
     public const string CamPage = "camPage";//容器界面
     public const string MoviePage = "moviePage";//视频界面
     /// <summary>
-    /// These paths already include the ResUI/ prefix, so they must go to LoadImgeForUrl, not
+    /// These paths already include the ResUI/ prefix, so they must go to LoadImageForUrl, not
     /// LoadImg, which would add the prefix again.
     /// </summary>
     public const string Scan = "ResUI/扫描中";
-    public const string ScanSucess = "ResUI/扫描成功";
+    public const string ScanSuccess = "ResUI/扫描成功";
 
     /// <summary>
     /// 标签

@@ -127,11 +127,11 @@ public class GameRoot : MonoBehaviour {
     /// </summary>
     IEnumerator InstantiateObject () {
         // 创建主包和依赖包文件路径
-        string mainFestUrl = Application.streamingAssetsPath + "/StreamingAssets";
+        string manifestUrl = Application.streamingAssetsPath + "/StreamingAssets";
         string ABUrl = Application.streamingAssetsPath + "/";
 
         // 加载主包
-        AssetBundle manifestAB = AssetBundle.LoadFromFile (mainFestUrl);
+        AssetBundle manifestAB = AssetBundle.LoadFromFile (manifestUrl);
 
         // 加载主包中配置清单文件
         AssetBundleManifest manifest = manifestAB.LoadAsset<AssetBundleManifest> ("AssetBundleManifest");

@@ -24,7 +24,7 @@ public class IntroducePage : MonoBehaviour
     {
         nameTxt.text = xmlArgs.name;
         context.text = xmlArgs.context;
-        img.sprite = ResSvc.Instance.LoadImgeForUrl(xmlArgs.imgUrl);
+        img.sprite = ResSvc.Instance.LoadImageForUrl(xmlArgs.imgUrl);
     }
 
     public void OnClickCloseBtn()

@@ -28,7 +28,7 @@ public class ResSvc : MonoBehaviour {
     /// </summary>
     /// <param name="url">路径</param>
     /// <returns></returns>
-    public Sprite LoadImgeForUrl (string url) 
+    public Sprite LoadImageForUrl (string url) 
 	{
 		Sprite sp = null;
 		sp = Resources.Load (url, typeof (Sprite)) as Sprite;

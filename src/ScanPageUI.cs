@@ -20,7 +20,7 @@ public class ScanPageUI : WindowRoot
         closeBtn.onClick.AddListener(OnClickCloseBtn);
         cancelBtn.onClick.AddListener(OnClickCancelBtn);
         scanAgainBtn.onClick.AddListener(OnClickScanAgainBtn);
-        nothingCloseBtn.onClick.AddListener(OnClickNothingClsoeBtn);
+        nothingCloseBtn.onClick.AddListener(OnClickNothingCloseBtn);
 
     }
 
@@ -31,7 +31,7 @@ public class ScanPageUI : WindowRoot
         GameRoot.Instance.VB.enabled = true;
         promptTxt.text = "请扫描识别图";
 
-        scan.sprite = resSvc.LoadImgeForUrl("ResUI/扫描中");
+        scan.sprite = resSvc.LoadImageForUrl("ResUI/扫描中");
         isStartTime = true;
         SetActive(scanAgainBtn.transform.parent.gameObject, false);
         times = 0;
@@ -63,13 +63,13 @@ public class ScanPageUI : WindowRoot
         isStartTime = true;
         ani.Play();
     }
-    void OnClickNothingClsoeBtn()
+    void OnClickNothingCloseBtn()
     {
         SetActive(this.gameObject, false);
         GameRoot.Instance.VB.enabled = true;
     }
 
-    void ScanDefalut()
+    void ScanTimeout()
     {
         SetActive(scanAgainBtn.transform.parent.gameObject, true);
         GameRoot.Instance.VB.enabled = false;
@@ -85,7 +85,7 @@ public class ScanPageUI : WindowRoot
             {
                 isStartTime = false;
                 times = 0;
-                ScanDefalut();
+                ScanTimeout();
             }
         }
     }
@@ -95,7 +95,7 @@ public class ScanPageUI : WindowRoot
     {
         promptTxt.text = "扫描成功！";
         isStartTime = false;
-        scan.sprite = resSvc.LoadImgeForUrl("ResUI/扫描成功");
+        scan.sprite = resSvc.LoadImageForUrl("ResUI/扫描成功");
         ani.Stop();
         for (int i = 0; i < ani.transform.childCount; i++)
         {
