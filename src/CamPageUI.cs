@@ -142,7 +142,7 @@ public class CamPageUI : WindowRoot
                 }
                 else
                 {
-                    item.transform.position = new Vector3(0, 0, 65);
+                    item.transform.position = modelPos;
                 }
                 // Rotation and scale are reset on every show so a model rotated during the last
                 // view starts fresh.

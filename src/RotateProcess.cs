@@ -22,7 +22,7 @@ public class RotateProcess : MonoBehaviour {
     private readonly float ySpeed = 200f;
 
     /// <summary>
-    /// Must equal the pose set in OnEnable, since the back move returns here.
+    /// OnEnable starts here, and the back move returns here.
     /// </summary>
     private Vector3 camInitPos = new Vector3 (0f, 66.3987f, -41.26012f); // 相机初始位置
     private Vector3 camItem01Pos = new Vector3 (-24.1f, 47.68158f, -11.30647f);// 相机获取信息1的位置
@@ -81,7 +81,7 @@ public class RotateProcess : MonoBehaviour {
     /// the origin pose that RotateModel also starts from.
     /// </summary>
     public void OnEnable () {
-        Camera.main.transform.position = new Vector3 (0f, 66.3987f, -41.26012f);
+        Camera.main.transform.position = camInitPos;
         Camera.main.transform.rotation = Quaternion.Euler (32, 0, 0);
     }
 
