@@ -22,8 +22,7 @@ public class AudioSvc : MonoBehaviour {
 	public void PlaySource (string name) 
 	{
         // The name is relative to Resources/ResAudio/. A missing file gives a null clip.
-        AudioClip clip = ResSvc.Instance.LoadSourceForName (name);
-		onceSource.clip = clip;
+        onceSource.clip = ResSvc.Instance.LoadSourceForName (name);
 		onceSource.Play ();
 	}
 

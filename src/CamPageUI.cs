@@ -159,12 +159,12 @@ public class CamPageUI : WindowRoot
 
                 item.transform.rotation = Quaternion.Euler(0,0,0);
                 // Only models tagged plant or process carry a rotate component to reset.
-                if (item.tag.ToString().Equals("plant"))
+                if (item.tag.Equals("plant"))
                 {
                     item.GetComponent<RotateModel>().Init();
                 }
 
-                if (item.tag.ToString().Equals("process"))
+                if (item.tag.Equals("process"))
                 {
                     item.GetComponent<RotateProcess>().Init();
                 }

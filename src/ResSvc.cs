@@ -17,10 +17,8 @@ public class ResSvc : MonoBehaviour {
 
     public Sprite LoadImg (string name) 
 	{
-		Sprite sp = null;
 		// The name is relative to Resources/ResUI/, without extension. Returns null if not found.
-		sp = Resources.Load (Constan.LoadUIUrl + name, typeof (Sprite)) as Sprite;
-		return sp;
+		return Resources.Load (Constan.LoadUIUrl + name, typeof (Sprite)) as Sprite;
 	}
 
     /// <summary>
@@ -30,9 +28,7 @@ public class ResSvc : MonoBehaviour {
     /// <returns></returns>
     public Sprite LoadImageForUrl (string url) 
 	{
-		Sprite sp = null;
-		sp = Resources.Load (url, typeof (Sprite)) as Sprite;
-		return sp;
+		return Resources.Load (url, typeof (Sprite)) as Sprite;
 	}
 
     /// <summary>
@@ -42,8 +38,7 @@ public class ResSvc : MonoBehaviour {
     /// <returns></returns>
     public AudioClip LoadSourceForName (string name)
     {
-        AudioClip clip = Resources.Load<AudioClip> (Constan.SourceUrl + name);
-        return clip;
+        return Resources.Load<AudioClip> (Constan.SourceUrl + name);
     }
 
     /// <summary>
@@ -89,7 +84,6 @@ public class ResSvc : MonoBehaviour {
     /// <param name="modelUrl"></param>
     /// <returns></returns>
     public GameObject GetModelForUrl (string modelUrl) {
-        GameObject go = Resources.Load (modelUrl, typeof (GameObject)) as GameObject;
-        return go;
+        return Resources.Load (modelUrl, typeof (GameObject)) as GameObject;
     }
 }
